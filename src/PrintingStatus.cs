@@ -88,8 +88,9 @@ namespace RotulosPrinter
                     String direccion = p.Isdireccion1Null() ? "" : p.direccion1;
                     Console.WriteLine(string.Format("{0} / {1}", nombreCliente, nombreComercial));
 
-                    // Reports 0% at the start of each order. numRotulos still holds the previous
-                    // order's line count at this point, or 0 for the first order.
+                    MeltaviaDataSet.PEDVENTALINDataTable rows = pedidosAdapter.GetData(p.NUMSERIE, p.NUMPEDIDO, p.N);
+                    numRotulos = rows.Count;
+                    // Reports 0% at the start of each order, with this order's line count.
                     backgroundWorker.ReportProgress(0, new PrintingStatusReport()
                     {
                         Cliente = nombreCliente,
@@ -118,17 +119,15 @@ namespace RotulosPrinter
                         }
                     }
                     //End Print Separator
-                    MeltaviaDataSet.PEDVENTALINDataTable rows = pedidosAdapter.GetData(p.NUMSERIE, p.NUMPEDIDO, p.N);
-                    numRotulos = rows.Count;
                     int j = 0;
                     foreach (var row in rows)
                     {
                         // FindByCODARTICULO looks up by primary key and returns null when the
-                        // article has no ARTICULOSCAMPOSLIBRES row.
+                        // article has no ARTICULOSCAMPOSLIBRES row; such a line prints.
                         var artCamposLibres = ds.ARTICULOSCAMPOSLIBRES.FindByCODARTICULO(row.CODARTICULO);
                         // Lines whose article is marked "F" print no label and do not advance the
                         // label counter.
-                        if (artCamposLibres.IMPRIME_ROTULO == "F")
+                        if (artCamposLibres != null && artCamposLibres.IMPRIME_ROTULO == "F")
                             continue;
 
                         j++;
