@@ -3,6 +3,7 @@
 # db/meltavia.sql loaded, CUPS with the Etiquetas queue (PDFs in /tmp/etiquetas-pdf) and Xvfb on :99.
 set -e
 cd "$(dirname "$0")"
+export PATH="$PATH:/usr/sbin:/sbin"
 if ! command -v mono >/dev/null || ! command -v mariadbd >/dev/null || ! command -v Xvfb >/dev/null || [ ! -d /usr/share/ppd/cups-pdf ]; then
   apt-get update
   DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel libmono-system-windows-forms4.0-cil libgdiplus xvfb mariadb-server
@@ -25,4 +26,4 @@ until lpstat -r 2>/dev/null | grep -q 'is running'; do sleep 0.1; done
 lpadmin -p Etiquetas -v cups-pdf:/etiquetas -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd -o TitlePref=1 -o Label=1 -o printer-is-shared=false
 cupsenable Etiquetas; cupsaccept Etiquetas
 
-pgrep -x Xvfb >/dev/null || { Xvfb :99 -screen 0 1024x768x24 >/dev/null 2>&1 & sleep 1; }
+pgrep -x Xvfb >/dev/null || { rm -f /tmp/.X99-lock; Xvfb :99 -screen 0 1024x768x24 >/dev/null 2>&1 & sleep 1; }
