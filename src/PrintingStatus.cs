@@ -408,7 +408,7 @@ namespace RotulosPrinter
             // 
             // bCancelar
             // 
-            this.bCancelar.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.bCancelar.DialogResult = System.Windows.Forms.DialogResult.None;
             this.bCancelar.Location = new System.Drawing.Point(199, 115);
             this.bCancelar.Name = "bCancelar";
             this.bCancelar.Size = new System.Drawing.Size(75, 23);
