@@ -26,4 +26,4 @@ until lpstat -r 2>/dev/null | grep -q 'is running'; do sleep 0.1; done
 lpadmin -p Etiquetas -v cups-pdf:/etiquetas -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd -o TitlePref=1 -o Label=1 -o printer-is-shared=false
 cupsenable Etiquetas; cupsaccept Etiquetas
 
-pgrep -x Xvfb >/dev/null || { rm -f /tmp/.X99-lock; Xvfb :99 -screen 0 1024x768x24 >/dev/null 2>&1 & sleep 1; }
+pgrep -x Xvfb >/dev/null || { rm -f /tmp/.X99-lock; Xvfb :99 -screen 0 1024x768x24 -noreset >/dev/null 2>&1 & sleep 1; }
