@@ -274,7 +274,7 @@ namespace RotulosPrinter
             backgroundWorker.RunWorkerAsync(printingParams);
             // disable X out button for end user sanity
             IntPtr hMenu = GetSystemMenu(this.Handle, false);
-            int menuItemCount = EnableMenuItem(hMenu, SC_CLOSE, MF_GRAYED);	// disable the X button
+            EnableMenuItem(hMenu, SC_CLOSE, MF_GRAYED);	// disable the X button
         }
 
         /// <summary>
