@@ -70,8 +70,8 @@ namespace RotulosPrinter
         {
             int numPedidos = pParams.selectedRows.Count, numRotulos = 0,  i = 0;
             MeltaviaDataSet ds = new MeltaviaDataSet();
-            ARTICULOSCAMPOSLIBRESTableAdapter containerAdapter = new ARTICULOSCAMPOSLIBRESTableAdapter();
-            containerAdapter.Fill(ds.ARTICULOSCAMPOSLIBRES);
+            ARTICULOSCAMPOSLIBRESTableAdapter camposLibresAdapter = new ARTICULOSCAMPOSLIBRESTableAdapter();
+            camposLibresAdapter.Fill(ds.ARTICULOSCAMPOSLIBRES);
             Info_NutricionalTableAdapter nutricionalAdapter = new Info_NutricionalTableAdapter();
             nutricionalAdapter.Fill(ds.Info_Nutricional);
             KITSTableAdapter kitAdapter = new KITSTableAdapter();
@@ -171,8 +171,8 @@ namespace RotulosPrinter
         {
             MeltaviaDataSet ds = new MeltaviaDataSet();
             int numRotulos = pParams.selectedRows.Count, i = 0;
-            ARTICULOSCAMPOSLIBRESTableAdapter containerAdapter = new ARTICULOSCAMPOSLIBRESTableAdapter();
-            containerAdapter.Fill(ds.ARTICULOSCAMPOSLIBRES);
+            ARTICULOSCAMPOSLIBRESTableAdapter camposLibresAdapter = new ARTICULOSCAMPOSLIBRESTableAdapter();
+            camposLibresAdapter.Fill(ds.ARTICULOSCAMPOSLIBRES);
             Info_NutricionalTableAdapter nutricionalAdapter = new Info_NutricionalTableAdapter();
             nutricionalAdapter.Fill(ds.Info_Nutricional);
             KITSTableAdapter kitAdapter = new KITSTableAdapter();
